@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using BusReserveSystem.Models;
+namespace BusReserveSystem.Models
+{
+    public class Homee:IHome
+    {
+        public Boolean Check(string CNIC)
+        {
+            using (var ctx = new Database1Entities7())
+            {
+                Member m=ctx.Members.SingleOrDefault(x=>x.CNIC==CNIC);
+                if(m==null)
+                return true;
+                else
+                return false;
+
+
+            }
+        }
+        public List<StandardFare> getAll()
+        {
+            using (var ctx = new Database1Entities7())
+            {
+                return ctx.StandardFares.Select(x => x).ToList();
+            }
+        }
+        public List<Member> login(String c, String p)
+        {
+            using (var ctx = new Database1Entities7())
+            {
+
+                var list = ctx.Members.Where(x=>x.CNIC==c && x.Password==p).ToList();
+                 
+                return list;
+            }
+        }
+        public void addMember(Member m)
+        {
+            using (var ctx = new Database1Entities7())
+            {
+                var list = ctx.Members.Where(x => x.CNIC == m.CNIC ).ToList();
+                if (list.Count == 0 )
+                {
+                    ctx.Members.Add(m);
+                    ctx.SaveChanges();
+                }
+            }
+        }
+        public List<StandardFare> searchBus(string Dest, string source)
+        {
+            using (var ctx = new Database1Entities7())
+            {
+                return ctx.StandardFares.Where(x => (x.Destination == Dest && x.Source == source)).ToList();
+            }
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+
+namespace BusReserveSystem.Models
+{
+    public class Statuss:IStatus
+    {
+
+        public Reservation findReservationById(Int32 id)
+        {
+            Reservation R = null;
+            var _context = new Database1Entities7();
+            R=_context.Reservations.First(x => x.Id==id);
+            return R;
+        }
+        public List<Member> findMembers(string cnic, string pwd)
+        {
+            List<Member> MemList = null;
+            using (var _context = new Database1Entities7())
+            {
+                MemList = _context.Members.Where(x => (x.CNIC == cnic && x.Password == pwd)).ToList<Member>();
+            }
+            return MemList;
+        }        
+        public List<Reservation> findReservationByCNIC(String cnic)
+        {
+            List<Reservation> Rlist = null;
+            using (var _context = new Database1Entities7())
+            {
+               Rlist = _context.Reservations.Where(x => x.CNIC == cnic).ToList();
+            }
+            return Rlist;
+        }
+        
+    }
+}
