@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using BusReserveSystem.Models;
-using RoadServices.Controllers;
 
 namespace BusReserveSystem.Models
 {

@@ -29,7 +29,7 @@ namespace BusReserveSystem.Models
             List<Reservation> Rlist = null;
             using (var _context = new Database1Entities7())
             {
-               Rlist = _context.Reservations.Where(x => x.CNIC == cnic).ToList();
+               Rlist = _context.Reservations.Include("Tickets").Where(x => x.CNIC == cnic).ToList();
             }
             return Rlist;
         }

@@ -34,7 +34,7 @@ namespace BusReserveSystem.Models
         {
             using (Database1Entities7 d = new Database1Entities7())
             {
-                return d.Buses.Where(x => x.Name == n && x.TimeSlots == t).First();
+                return d.Buses.Include("Reservations").Where(x => x.Name == n && x.TimeSlots == t).First();
 
             }
         }
