@@ -26,7 +26,8 @@ namespace Tests
             var start = new ProcessStartInfo("bash", "run.sh") { WorkingDirectory = Root, UseShellExecute = false };
             start.EnvironmentVariables["PORT"] = port.ToString();
             process = Process.Start(start);
-            for (var i = 0; Get(Client(), "/Home/about") == null && i < 180; i++)
+            var client = Client();
+            for (var i = 0; Get(client, "/Home/about") == null && i < 180; i++)
             {
                 Thread.Sleep(1000);
             }
