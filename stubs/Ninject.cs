@@ -122,7 +122,7 @@ namespace Ninject.Web.Common
 
     public class HttpModule : IHttpModule
     {
-        public virtual void Init(HttpApplication context)
+        public void Init(HttpApplication context)
         {
         }
 
@@ -131,17 +131,9 @@ namespace Ninject.Web.Common
         }
     }
 
-    // Starts the http module bound in the kernel.
+    // The http module bound in the kernel has nothing to start.
     public class NinjectHttpModule : HttpModule
     {
-        public override void Init(HttpApplication context)
-        {
-            var kernel = new Bootstrapper().Kernel;
-            if (kernel != null && kernel.CanResolve(typeof(IHttpModule)))
-            {
-                ((IHttpModule)kernel.Get(typeof(IHttpModule))).Init(context);
-            }
-        }
     }
 
     // Nothing is bound per request, so there is nothing to release at a request's end.

@@ -17,7 +17,7 @@ namespace WebActivatorEx
 
         protected MethodAttribute(Type type, string methodName)
         {
-            method = type.GetMethod(methodName, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+            method = type.GetMethod(methodName);
         }
 
         public void Invoke()

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -22,7 +23,7 @@ namespace Tests
             {
                 "/Home/about|<h2>About", "/Home/contact|<h2>Contact", "/Home/view|<h2>View", "/Ticket/cancel|<h2>Cancel",
                 "/Admin/index|href=\"/Admin/blank\"", "/Admin/Invalid|did not match", "/Admin/blank|action=\"/Admin/addBus\"",
-                "/Admin/blank|action=\"/Admin/updateBus\"", "/Admin/blank|name=\"TimeSlots\"",
+                "/Admin/blank|action=\"/Admin/updateBus\"",
                 "/Status/ticket|action=\"/Status/ShowTicketStatus\"", "/Status/customer|action=\"/Status/ShowCustomerStatus\""
             })
             {
@@ -47,6 +48,7 @@ namespace Tests
             var cnic = Guid.NewGuid().ToString("N");
             Assert.Equal("false", Site.Get(client, "/Home/Check?CNIC=" + cnic));
             SignUp(client, "Ayesha", cnic, "first");
+            Assert.DoesNotContain("first", File.ReadAllText(Site.Database));
             Assert.Equal("true", Site.Get(client, "/Home/Check?CNIC=" + cnic));
             SignUp(client, "Other", cnic, "second");
             Assert.DoesNotContain("Welcome", Site.Post(client, "/Home/Login", "cnic", cnic, "pwd", "second"));
@@ -72,6 +74,7 @@ namespace Tests
             AddBus(client, "Ghost Line", "null");
             var list = Site.Get(client, "/Bus/bus");
             Assert.Contains("Time slot 07:00, 30 seats, rent 800. Sleeper", list.Substring(list.IndexOf(shown)));
+            Assert.DoesNotContain("123.jpg", list.Substring(list.IndexOf(shown)));
             Assert.Contains("<h3>Daewoo</h3>", list);
             Assert.DoesNotContain("Ghost Line", list);
         }

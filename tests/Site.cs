@@ -12,12 +12,13 @@ namespace Tests
     public class Site : IDisposable
     {
         private static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
+        public static readonly string Database = Path.Combine(Root, "src/RoadServices/App_Data/Database1.sqlite");
         private readonly Process process;
         private readonly string address;
 
         public Site()
         {
-            File.Delete(Path.Combine(Root, "src/RoadServices/App_Data/Database1.sqlite"));
+            File.Delete(Database);
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;

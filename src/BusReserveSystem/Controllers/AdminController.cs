@@ -33,7 +33,8 @@ namespace BusReserveSystem.Controllers
         public ActionResult addBus()
         {
             HttpPostedFileBase file= Request.Files[0];
-            file.SaveAs(Server.MapPath("~/img/"+ "123.jpg"));
+            String image = Guid.NewGuid() + ".jpg";
+            file.SaveAs(Server.MapPath("~/img/"+ image));
             Bus B = new Bus();
             B.Name = Request["name"];
             B.Percentage = int.Parse(Request["percent"]);
@@ -41,7 +42,7 @@ namespace BusReserveSystem.Controllers
             B.Seats = int.Parse(Request["seat"]);
             B.Description = Request["desc"];
             B.Rent = Request["rent"];
-             B.SourcePath = "../../img/" + "123.jpg";
+             B.SourcePath = "../../img/" + image;
             b.add(B);
             return RedirectToAction("blank", "Admin");
             
@@ -75,7 +76,8 @@ namespace BusReserveSystem.Controllers
         {
 
             HttpPostedFileBase file = Request.Files[0];
-            file.SaveAs(Server.MapPath("~/img/" + "123.jpg"));
+            String image = Convert.ToInt32(Request["Id"]) + ".jpg";
+            file.SaveAs(Server.MapPath("~/img/" + image));
             Bus B = new Bus();
             B.Id = Convert.ToInt32(Request["Id"]);
             B.Name = Request["name"];
@@ -83,7 +85,7 @@ namespace BusReserveSystem.Controllers
             B.Seats = int.Parse(Request["seat"]);
             B.Description = Request["desc"];
             B.Rent = Request["rent"];
-            B.SourcePath = "../../img/" + "123.jpg";
+            B.SourcePath = "../../img/" + image;
             bool check = b.update(B);
             if (check == true)
             {

@@ -64,7 +64,7 @@ namespace BusReserveSystem.Controllers
             M.Name = Request["name"];
             M.CNIC = Request["cnic"];
             M.Email = Request["email"];
-            M.Password = Request["pwd"];
+            M.Password = Member.HashPassword(Request["pwd"]);
             h.addMember(M);
             return RedirectToAction("Home", "Home");
         }

@@ -32,7 +32,7 @@ namespace BusReserveSystem.Models
             using (var ctx = new Database1Entities7())
             {
 
-                var list = ctx.Members.Where(x=>x.CNIC==c && x.Password==p).ToList();
+                var list = ctx.Members.Where(x=>x.CNIC==c).ToList().Where(x=>x.HasPassword(p)).ToList();
                  
                 return list;
             }
