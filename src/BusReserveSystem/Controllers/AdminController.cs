@@ -56,9 +56,7 @@ namespace BusReserveSystem.Controllers
            
             if (ModelState.IsValid)
             {
-                Bus B = new Bus();
-                B = bz;
-                bool check = b.remove(B);
+                bool check = b.remove(bz);
                 if (check==true)
                 {
                     return View("blank");

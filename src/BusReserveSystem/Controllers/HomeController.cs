@@ -33,8 +33,6 @@ namespace BusReserveSystem.Controllers
         {
             if (ModelState.IsValid)
             {
-                
-                Member M = new Member();
                 String cnic = Request["cnic"];
                 String password = Request["pwd"];
 

@@ -51,21 +51,17 @@ namespace BusReserveSystem.Controllers
             String Cnic = Request["cnic"];
             String Password = Request["pwd"];
             int total_Ticket = 0;
-            using (Database1Entities7 db = new Database1Entities7())
+            Members = p.findMembers(Cnic, Password);
+            if (Members.Count == 0)
             {
-                
-                Members = p.findMembers(Cnic, Password);
-                if (Members.Count == 0)
+                return RedirectToAction("customer", "Status");
+            }
+            else
+            {
+                Reservations = p.findReservationByCNIC(Cnic);
+                foreach (Reservation res in Reservations)
                 {
-                    return RedirectToAction("customer", "Status");
-                }
-                else
-                {
-                    Reservations = p.findReservationByCNIC(Cnic);
-                    foreach (Reservation res in Reservations)
-                    {
-                        total_Ticket = total_Ticket+ res.Tickets.Count;
-                    }
+                    total_Ticket = total_Ticket+ res.Tickets.Count;
                 }
             }
             ViewBag.name = Members.ElementAt(0).Name;

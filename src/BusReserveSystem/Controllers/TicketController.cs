@@ -25,7 +25,6 @@ namespace BusReserveSystem.Controllers
         public ActionResult reserve(int id)
         {
             Session["Bid"] = id;
-            Database1Entities7 db = new Database1Entities7();
             Bus bus = t.getBusById(id);
             ViewBag.bus = bus;
             List<Bus> time = t.getBusByName(bus.Name);
@@ -45,8 +44,6 @@ namespace BusReserveSystem.Controllers
             ViewBag.bs = bs;
             r.BusId = bs.Id;
             int? total_Ticket = 0;
-            List<Reservation> Reservations= bs.Reservations.ToList();
-          
             foreach (Reservation res in bs.Reservations)
             {
                 if (res.Source == r.Source)

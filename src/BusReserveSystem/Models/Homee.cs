@@ -24,7 +24,7 @@ namespace BusReserveSystem.Models
         {
             using (var ctx = new Database1Entities7())
             {
-                return ctx.StandardFares.Select(x => x).ToList();
+                return ctx.StandardFares.ToList();
             }
         }
         public List<Member> login(String c, String p)

@@ -20,7 +20,7 @@ namespace BusReserveSystem.Models
             List<Member> MemList = null;
             using (var _context = new Database1Entities7())
             {
-                MemList = _context.Members.Where(x => x.CNIC == cnic).ToList().Where(x => x.HasPassword(pwd)).ToList<Member>();
+                MemList = _context.Members.Where(x => x.CNIC == cnic).ToList().Where(x => x.HasPassword(pwd)).ToList();
             }
             return MemList;
         }        
