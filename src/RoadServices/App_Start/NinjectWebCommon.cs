@@ -59,10 +59,10 @@ namespace RoadServices.App_Start
         /// <param name="kernel">The kernel.</param>
         private static void RegisterServices(IKernel kernel)
         {
-            kernel.Bind<IBus>().To<Buss>();
-            kernel.Bind<IHome>().To<Homee>();
-            kernel.Bind<IStatus>().To<Statuss>();
-            kernel.Bind<ITicket>().To<Tickett>();
+            kernel.Bind<IBus>().To<BusService>();
+            kernel.Bind<IHome>().To<HomeService>();
+            kernel.Bind<IStatus>().To<StatusService>();
+            kernel.Bind<ITicket>().To<TicketService>();
         }        
     }
 }

@@ -4,7 +4,7 @@ using System.Linq;
 namespace BusReserveSystem.Models
 {
 
-    public class Tickett : ITicket
+    public class TicketService : ITicket
     {
 
         public Bus getBusById(int id)

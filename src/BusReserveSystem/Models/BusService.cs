@@ -6,7 +6,7 @@ using BusReserveSystem.Models;
 
 namespace BusReserveSystem.Models
 {
-    public class Buss:IBus
+    public class BusService:IBus
     {
         public List<Bus> getAll()
         {

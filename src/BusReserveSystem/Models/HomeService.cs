@@ -5,7 +5,7 @@ using System.Web;
 using BusReserveSystem.Models;
 namespace BusReserveSystem.Models
 {
-    public class Homee:IHome
+    public class HomeService:IHome
     {
         public Boolean Check(string CNIC)
         {

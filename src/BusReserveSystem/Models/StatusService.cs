@@ -5,7 +5,7 @@ using System.Web;
 
 namespace BusReserveSystem.Models
 {
-    public class Statuss:IStatus
+    public class StatusService:IStatus
     {
 
         public Reservation findReservationById(Int32 id)
