@@ -14,11 +14,11 @@ namespace BusReserveSystem.Controllers
         // GET: /Status/
 
 
-        IStatus p;
+        IStatus s;
 
-        public StatusController(IStatus pass)
+        public StatusController(IStatus status)
         {
-            this.p = pass;
+            this.s = status;
         }
 
         public ActionResult customer()
@@ -37,7 +37,7 @@ namespace BusReserveSystem.Controllers
         public ActionResult ShowTicketStatus()
         {
             int id = int.Parse(Request["Id"]);
-            Reservation R = p.findReservationById(id);
+            Reservation R = s.findReservationById(id);
             
             return View(R);
         }
@@ -51,14 +51,14 @@ namespace BusReserveSystem.Controllers
             String Cnic = Request["cnic"];
             String Password = Request["pwd"];
             int total_Ticket = 0;
-            Members = p.findMembers(Cnic, Password);
+            Members = s.findMembers(Cnic, Password);
             if (Members.Count == 0)
             {
                 return RedirectToAction("customer", "Status");
             }
             else
             {
-                Reservations = p.findReservationByCNIC(Cnic);
+                Reservations = s.findReservationByCNIC(Cnic);
                 foreach (Reservation res in Reservations)
                 {
                     total_Ticket = total_Ticket+ res.Tickets.Count;

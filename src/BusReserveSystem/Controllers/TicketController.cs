@@ -11,9 +11,9 @@ namespace BusReserveSystem.Controllers
         // GET: /Ticket/
         ITicket t;
 
-        public TicketController(ITicket Ticket)
+        public TicketController(ITicket ticket)
         {
-            this.t = Ticket;
+            this.t = ticket;
         }
 
         public ActionResult cancel()
@@ -61,8 +61,8 @@ namespace BusReserveSystem.Controllers
                 }
             }
 
-            StandardFare fair =  t.getFairsonSourceAndDestination(r.Source, r.Destination);
-            r.Total_Bill = fair.Price;
+            StandardFare fare =  t.getFareBySourceAndDestination(r.Source, r.Destination);
+            r.Total_Bill = fare.Price;
             r.Total_Tickets = bs.Seats - total_Ticket;
             Session["rsrv"] = r;
             return View(r);

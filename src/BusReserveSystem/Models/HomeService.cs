@@ -27,12 +27,12 @@ namespace BusReserveSystem.Models
                 return ctx.StandardFares.ToList();
             }
         }
-        public List<Member> login(String c, String p)
+        public List<Member> login(String cnic, String pwd)
         {
             using (var ctx = new Database1Entities7())
             {
 
-                var list = ctx.Members.Where(x=>x.CNIC==c).ToList().Where(x=>x.HasPassword(p)).ToList();
+                var list = ctx.Members.Where(x=>x.CNIC==cnic).ToList().Where(x=>x.HasPassword(pwd)).ToList();
                  
                 return list;
             }

@@ -40,7 +40,7 @@ namespace BusReserveSystem.Models
         }
 
 
-        public StandardFare getFairsonSourceAndDestination(string s, string d)
+        public StandardFare getFareBySourceAndDestination(string s, string d)
         {
             using (Database1Entities7 db = new Database1Entities7())
             {
@@ -69,21 +69,21 @@ namespace BusReserveSystem.Models
 
             };
 
-            using (Database1Entities7 p = new Database1Entities7())
+            using (Database1Entities7 ctx = new Database1Entities7())
             {
-                Bus b = p.Buses.First(x => x.Id == id);
+                Bus b = ctx.Buses.First(x => x.Id == id);
 
-                Bus m = p.Buses.Where(x => x.Name == b.Name && x.TimeSlots == sav.TimeSlot).First();
+                Bus bs = ctx.Buses.Where(x => x.Name == b.Name && x.TimeSlots == sav.TimeSlot).First();
 
-                sav.Total_Bill = sav.Total_Bill + ((((double?)(m.Percentage)) / 100) * sav.Total_Bill);
+                sav.Total_Bill = sav.Total_Bill + ((((double?)(bs.Percentage)) / 100) * sav.Total_Bill);
 
                 sav.Total_Bill = sav.Total_Bill * sav.Total_Tickets;
               
-                p.Reservations.Add(sav);
+                ctx.Reservations.Add(sav);
                
-                p.SaveChanges();
-                m.Reservations.Add(sav);
-                sav.Bus = m;
+                ctx.SaveChanges();
+                bs.Reservations.Add(sav);
+                sav.Bus = bs;
              
 
 
@@ -101,11 +101,11 @@ namespace BusReserveSystem.Models
                     t.Destination = sav.Destination;
                     sav.Tickets.Add(t);
                     t.Reservation = sav;
-                    m.Tickets.Add(t);
-                    t.Bus = m;
+                    bs.Tickets.Add(t);
+                    t.Bus = bs;
                     ts.Add(t);
-                    p.Tickets.Add(t);
-                    p.SaveChanges();
+                    ctx.Tickets.Add(t);
+                    ctx.SaveChanges();
 
                 }
              
@@ -134,7 +134,7 @@ namespace BusReserveSystem.Models
     {
 
         List<StandardFare> getAll();
-        List<Member> login(string x, string y);
+        List<Member> login(string cnic, string pwd);
         void addMember(Member m);
         bool Check(string CNIC);
         List<StandardFare> searchBus(string Dest, string source);
@@ -157,7 +157,7 @@ namespace BusReserveSystem.Models
         Bus getBusById(int id);
         List<Bus> getBusByName(string n);
         Bus getBusByNameAndTimeSlot(string n, string t);
-        StandardFare getFairsonSourceAndDestination(string s, string d);
+        StandardFare getFareBySourceAndDestination(string s, string d);
         List<Ticket> saveIt(Reservation obj, int id, Reservation r);
 
     }
